@@ -1,0 +1,5 @@
+public enum BodyPart
+{
+	Head,
+	Body,
+}

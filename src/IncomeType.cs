@@ -1,0 +1,7 @@
+public enum IncomeType
+{
+	None,
+	Objective,
+	Ads,
+	IAP,
+}

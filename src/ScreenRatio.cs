@@ -1,0 +1,5 @@
+public enum ScreenRatio
+{
+	Ratio16x9,
+	Ratio4x3,
+}

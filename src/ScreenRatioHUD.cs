@@ -1,0 +1,5 @@
+public enum ScreenRatioHUD
+{
+	Ratio16x9,
+	Ratio4x3,
+}

@@ -1,0 +1,5 @@
+public enum SkinID
+{
+	Default,
+	Gold,
+}

@@ -1,0 +1,6 @@
+public enum SoundEnum
+{
+	soundButtonClick,
+	soundFail,
+	soundPunch1,
+}

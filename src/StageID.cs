@@ -1,0 +1,6 @@
+public enum StageID
+{
+	Office,
+	Russia,
+	Secret,
+}

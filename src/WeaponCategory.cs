@@ -1,0 +1,6 @@
+public enum WeaponCategory
+{
+	Weapon,
+	Sidearm,
+	Utility,
+}

@@ -1,0 +1,7 @@
+public enum WeaponID
+{
+	AK47,
+	Pistol,
+	Grenade,
+	Bat,
+}

@@ -1,0 +1,7 @@
+public enum WeaponLevel
+{
+	None,
+	Assembling,
+	Unlocked,
+	Maxed,
+}
