@@ -260,7 +260,7 @@ public class BankMenuItemScript : MonoBehaviour
                 }
                 else
                 {
-                    if (GameModel.language == SystemLanguage.Afrikaans)
+                    if (GameModel.language == Language.English)
                     {
                         //Internet is required for this action.
                         HUD.instance
