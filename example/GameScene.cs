@@ -134,6 +134,12 @@ public static class GameScene
 		office.planeReceiver = office.workers[1];
 		office.introJoePrefab = EngineHost.MakePrefab(StageObject<StageObjectLWFSprite>("IntroJoe", null, false).gameObject);
 		office.introWorkerPrefab = EngineHost.MakePrefab(StageObject<StageObjectLWFSprite>("IntroWorker", null, false).gameObject);
+		// The worker's animations run a little longer than Joe's, so Joe finishes the intro first.
+		int[] workerEndFrames = office.introWorkerPrefab.GetComponent<StageObjectLWFSprite>().animationEndFrames;
+		for (int i = 0; i < workerEndFrames.Length; i++)
+		{
+			workerEndFrames[i] += 3;
+		}
 		office.tapToStartButtonPrefab = EngineHost.MakePrefab(new GameObject("TapToStartButton"));
 		office.tapToStartButtonPrefab.AddComponent<tk2dButton>();
 		office.tapToStartButtonPrefab.AddComponent<SpriteText>();
