@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+public class BuildJobTests
+{
+    [Fact]
+    public void CustomizationCatalogueFindsOptionsByTheirBoxedValue()
+    {
+        WeaponCustomizationInfo info = new WeaponCustomizationInfo(WeaponID.AK47);
+        object plain = SkinID.Default, gold = SkinID.Gold;
+        Assert.Null(info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), plain));
+        info.AddCustomization(CustomizationType.Skin, typeof(SkinID), plain, 100, 0, null);
+        Assert.Null(info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), gold));
+        info.AddCustomization(CustomizationType.Skin, typeof(SkinID), gold, 0, 5, null);
+        Assert.Equal(2, info.GetWeaponCustomizationList(CustomizationType.Skin).customizations.Count);
+        Assert.Equal(100, info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), plain).costCoins);
+        Assert.Equal(5, info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), gold).costDiamonds);
+    }
+
+    [Fact]
+    public void FontsAreSharedPerDefinitionAndCarryTheirKerning()
+    {
+        TestScene.Boot();
+        FontModel fonts = GameModel.instance.fontModel;
+        SpriteText a = new GameObject("A").AddComponent<SpriteText>();
+        SpriteText b = new GameObject("B").AddComponent<SpriteText>();
+        fonts.SetIntroFont(a);
+        b.SetFont(fonts.mainFont, fonts.mainMaterial);
+        SpriteFont font = FontStore.GetFont(fonts.mainFont);
+        Assert.Same(font, a.font);
+        Assert.Same(font, b.font);
+        Assert.NotSame(font, FontStore.GetFont(fonts.coinFont));
+        Assert.Equal(-2f, font.GetSpriteChar('0').GetKerning('1'));
+        Assert.Equal(0f, font.GetSpriteChar('1').GetKerning('0'));
+        Assert.Equal(0f, font.GetSpriteChar('x').GetKerning('1'));
+    }
+
+    [Fact]
+    public void PushTriggerPushesBodiesAlongItsDirection()
+    {
+        TestScene.Boot();
+        GameObject trigger = GameObject.Find("PushTrigger");
+        GameObject body = new GameObject("Body");
+        Collider collider = body.AddComponent<Collider>();
+        Rigidbody rigidbody = body.AddComponent<Rigidbody>();
+        trigger.SendMessage("OnTriggerStay", collider);
+        trigger.SendMessage("OnTriggerStay", collider);
+        float dt = 1f / 60f;
+        Assert.Equal(-2f * 500f * dt * dt, rigidbody.velocity.y, 4);
+        Assert.Equal(0f, rigidbody.velocity.x);
+        Assert.Equal(0f, rigidbody.velocity.z);
+    }
+
+    [Fact]
+    public void FastBodiesSplashSnowAndSlowOnesDoNot()
+    {
+        TestScene.Boot();
+        TestScene.Find<PlayScene>("PlayScene").stages[1].gameObject.SetActive(true);
+        GameObject snow = GameObject.Find("ImpactSnow");
+        GameObject body = new GameObject("Body");
+        body.transform.position = new Vector3(3f, 5f, 0f);
+        Collider collider = body.AddComponent<Collider>();
+        body.AddComponent<Rigidbody>().velocity = new Vector3(0f, -4.9f, 0f);
+        snow.SendMessage("OnTriggerEnter", collider);
+        Assert.Null(GameObject.Find("SnowSplash(Clone)"));
+        body.rigidbody.velocity = new Vector3(3f, -4f, 0f);
+        snow.SendMessage("OnTriggerEnter", collider);
+        GameObject splash = GameObject.Find("SnowSplash(Clone)");
+        Assert.Equal(3f, splash.transform.position.x, 4);
+        Assert.Equal(snow.transform.position.y + 0.5f - 0.1f, splash.transform.position.y, 4);
+        splash.name = "Seen";
+        Assert.Null(GameObject.Find("SnowSplash(Clone)"));
+    }
+}
