@@ -433,7 +433,8 @@ public class FundingPanelScript : MonoBehaviour {
 	private void UpdateLanguage(Language iLanguage)
 	{
 		// Texts are cleared before the fonts are swapped, so old strings are never drawn in the
-		// new language's font.
+		// new language's font. The description has no id, so its text is put back afterwards.
+		string descriptionText = this.description.Text;
 		this.title.Text = string.Empty;
 		this.description.Text = string.Empty;
 		this.cheapestBuyString.Text = string.Empty;
@@ -457,6 +458,7 @@ public class FundingPanelScript : MonoBehaviour {
 		{
 			this.title.Text = Localization.GetLocalizedString(58);
 		}
+		this.description.Text = descriptionText;
 		this.cheapestBuyString.Text = Localization.GetLocalizedString(192);
 		this.cheapestDescription.Text = Localization.GetLocalizedString(60);
 		this.valueBuyString.Text = Localization.GetLocalizedString(192);
