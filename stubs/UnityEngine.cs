@@ -21,11 +21,6 @@ namespace UnityEngine
 
 		public virtual string name { get; set; }
 
-		public int GetInstanceID()
-		{
-			return instanceID;
-		}
-
 		public static implicit operator bool(Object iObject)
 		{
 			return !ReferenceEquals(iObject, null) && !iObject.isDestroyed;

@@ -19,10 +19,6 @@ namespace UnityEngine
 			z = iZ;
 		}
 
-		public Vector3(float iX, float iY) : this(iX, iY, 0f)
-		{
-		}
-
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
@@ -32,12 +28,6 @@ namespace UnityEngine
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-
-		public static Vector3 Lerp(Vector3 iFrom, Vector3 iTo, float iT)
-		{
-			iT = Mathf.Clamp01(iT);
-			return iFrom + (iTo - iFrom) * iT;
-		}
 
 		public static Vector3 operator +(Vector3 iA, Vector3 iB) { return new Vector3(iA.x + iB.x, iA.y + iB.y, iA.z + iB.z); }
 		public static Vector3 operator -(Vector3 iA, Vector3 iB) { return new Vector3(iA.x - iB.x, iA.y - iB.y, iA.z - iB.z); }
