@@ -120,9 +120,7 @@ public class WeaponCustomizationInfo
 		}
 		foreach(SingleCustomizationInfo singleCustomizationInfo in targetWeaponCustomizationList.customizations)
 		{
-			// This is reference equality on object, so two separately boxed equal enum values do
-			// not match; callers must pass the same boxed instance that was stored.
-			if(singleCustomizationInfo.customization == customization)
+			if(Equals(singleCustomizationInfo.customization, customization))
 				return singleCustomizationInfo;
 		}
 		Debug.Log("Couldn't find customization of type ");

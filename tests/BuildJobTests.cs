@@ -4,17 +4,16 @@ using Xunit;
 public class BuildJobTests
 {
     [Fact]
-    public void CustomizationCatalogueFindsOptionsByTheirBoxedValue()
+    public void CustomizationCatalogueFindsOptionsByEqualValue()
     {
         WeaponCustomizationInfo info = new WeaponCustomizationInfo(WeaponID.AK47);
-        object plain = SkinID.Default, gold = SkinID.Gold;
-        Assert.Null(info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), plain));
-        info.AddCustomization(CustomizationType.Skin, typeof(SkinID), plain, 100, 0, null);
-        Assert.Null(info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), gold));
-        info.AddCustomization(CustomizationType.Skin, typeof(SkinID), gold, 0, 5, null);
+        Assert.Null(info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), SkinID.Default));
+        info.AddCustomization(CustomizationType.Skin, typeof(SkinID), SkinID.Default, 100, 0, null);
+        Assert.Null(info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), SkinID.Gold));
+        info.AddCustomization(CustomizationType.Skin, typeof(SkinID), SkinID.Gold, 0, 5, null);
         Assert.Equal(2, info.GetWeaponCustomizationList(CustomizationType.Skin).customizations.Count);
-        Assert.Equal(100, info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), plain).costCoins);
-        Assert.Equal(5, info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), gold).costDiamonds);
+        Assert.Equal(100, info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), SkinID.Default).costCoins);
+        Assert.Equal(5, info.GetSingleCustomizationInfo(CustomizationType.Skin, typeof(SkinID), SkinID.Gold).costDiamonds);
     }
 
     [Fact]
