@@ -61,7 +61,7 @@ public static class GameScene
 		blizzardManager.FlyingObjectPrefabs = new GameObject[0];
 
 		GameObject pushTrigger = new GameObject("PushTrigger");
-		pushTrigger.AddComponent<Collider>();
+		pushTrigger.AddComponent<Collider>().isTrigger = true;
 		pushTrigger.AddComponent<PushTrigger>();
 
 		GameObject hitEffect = new GameObject("HitEffect");
@@ -164,7 +164,9 @@ public static class GameScene
 		russia.snowPS.emissionRate = 50f;
 		GameObject impactSnow = Child("ImpactSnow", russia.gameObject);
 		impactSnow.transform.localPosition = new Vector3(0f, -2f, 0f);
-		impactSnow.AddComponent<Collider>().size = new Vector3(10f, 1f, 1f);
+		Collider impactCollider = impactSnow.AddComponent<Collider>();
+		impactCollider.size = new Vector3(10f, 1f, 1f);
+		impactCollider.isTrigger = true;
 		GameObject splash = EngineHost.MakePrefab(new GameObject("SnowSplash"));
 		splash.AddComponent<ParticleSystem>();
 		impactSnow.AddComponent<RussiaImpactSnow>().snowPSPrefab = splash;

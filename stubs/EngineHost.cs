@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop: the host's part of the engine, not a Unity API. It starts the
-// scene, steps frames of a given length, presses keys, holds the prefabs that Resources serves, clones
-// objects for Instantiate, and sets the network reachability. Settings: GAME_DATA_PATH is the folder that
-// Application.persistentDataPath gives (default: a "game-data" folder in the system's temp folder).
+// scene, steps frames of a given length, sends trigger messages, presses keys, holds the prefabs that
+// Resources serves, clones objects for Instantiate, and sets the network reachability. Settings:
+// GAME_DATA_PATH is the folder that Application.persistentDataPath gives (default: a "game-data" folder in
+// the system's temp folder).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,7 @@ namespace UnityEngine
 		internal static bool sceneStarted;
 		private static bool inFrame;
 		private static bool quitRequested;
+		private static HashSet<KeyValuePair<Collider, Collider>> overlaps = new HashSet<KeyValuePair<Collider, Collider>>();
 
 		public static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "game-data");
@@ -38,7 +40,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>One frame: Start for new scripts, Update, coroutines, then destruction and quitting.</summary>
+		/// <summary>One frame: Start for new scripts, trigger messages, Update, coroutines, then destruction and quitting.</summary>
 		public static void Step(float iDeltaTime)
 		{
 			Time.deltaTime = iDeltaTime;
@@ -56,6 +58,7 @@ namespace UnityEngine
 					script.Send("Start", null);
 				}
 			}
+			SendTriggerMessages();
 			foreach (MonoBehaviour script in scripts)
 			{
 				if (script.started && IsRunning(script))
@@ -178,6 +181,41 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			Time.frameCount = 0;
+		}
+
+		/// <summary>
+		/// A trigger's scripts get OnTriggerEnter in the first frame that a body (a collider with a Rigidbody)
+		/// meets its bounds, and OnTriggerStay in each frame while they meet.
+		/// </summary>
+		private static void SendTriggerMessages()
+		{
+			HashSet<KeyValuePair<Collider, Collider>> current = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Component trigger in components.ToArray())
+			{
+				Collider triggerCollider = trigger as Collider;
+				if (triggerCollider == null || !triggerCollider.isTrigger || !trigger.gameObject.activeInHierarchy)
+				{
+					continue;
+				}
+				foreach (Component body in components.ToArray())
+				{
+					Collider bodyCollider = body as Collider;
+					if (bodyCollider != null && bodyCollider != triggerCollider && body.gameObject.activeInHierarchy && bodyCollider.rigidbody != null && Meet(triggerCollider.bounds, bodyCollider.bounds))
+					{
+						KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(triggerCollider, bodyCollider);
+						current.Add(pair);
+						trigger.gameObject.SendMessage(overlaps.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter", bodyCollider);
+					}
+				}
+			}
+			overlaps = current;
+		}
+
+		private static bool Meet(Bounds iA, Bounds iB)
+		{
+			Vector3 distance = iA.center - iB.center;
+			Vector3 reach = iA.extents + iB.extents;
+			return Math.Abs(distance.x) <= reach.x && Math.Abs(distance.y) <= reach.y && Math.Abs(distance.z) <= reach.z;
 		}
 
 		private static MonoBehaviour[] Running()

@@ -273,6 +273,7 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
+		public bool isTrigger;
 
 		public Bounds bounds { get { return new Bounds { center = transform.position + center, size = size }; } }
 	}

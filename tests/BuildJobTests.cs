@@ -35,35 +35,40 @@ public class BuildJobTests
     }
 
     [Fact]
-    public void PushTriggerPushesBodiesAlongItsDirection()
+    public void PushTriggerPushesBodiesAlongItsDirectionWhileInside()
     {
         TestScene.Boot();
-        GameObject trigger = GameObject.Find("PushTrigger");
         GameObject body = new GameObject("Body");
-        Collider collider = body.AddComponent<Collider>();
+        body.AddComponent<Collider>();
         Rigidbody rigidbody = body.AddComponent<Rigidbody>();
-        trigger.SendMessage("OnTriggerStay", collider);
-        trigger.SendMessage("OnTriggerStay", collider);
+        body.transform.position = GameObject.Find("PushTrigger").transform.position + new Vector3(0.9f, 0f, 0f);
+        TestScene.Wait(3f / 60f); // entering, then two frames of staying
         float dt = 1f / 60f;
         Assert.Equal(-2f * 500f * dt * dt, rigidbody.velocity.y, 4);
         Assert.Equal(0f, rigidbody.velocity.x);
         Assert.Equal(0f, rigidbody.velocity.z);
+        body.transform.position = new Vector3(50f, 0f, 0f);
+        TestScene.Wait(1f);
+        Assert.Equal(-2f * 500f * dt * dt, rigidbody.velocity.y, 4);
     }
 
     [Fact]
-    public void FastBodiesSplashSnowAndSlowOnesDoNot()
+    public void FastBodiesSplashSnowOnEnteringAndSlowOnesDoNot()
     {
         TestScene.Boot();
         TestScene.Find<PlayScene>("PlayScene").stages[1].gameObject.SetActive(true);
         GameObject snow = GameObject.Find("ImpactSnow");
         GameObject body = new GameObject("Body");
-        body.transform.position = new Vector3(3f, 5f, 0f);
-        Collider collider = body.AddComponent<Collider>();
+        body.AddComponent<Collider>();
         body.AddComponent<Rigidbody>().velocity = new Vector3(0f, -4.9f, 0f);
-        snow.SendMessage("OnTriggerEnter", collider);
+        body.transform.position = new Vector3(3f, -2f, 0f);
+        TestScene.Wait(2f / 60f);
         Assert.Null(GameObject.Find("SnowSplash(Clone)"));
+        body.transform.position = new Vector3(3f, 5f, 0f);
+        TestScene.Wait(1f / 60f);
         body.rigidbody.velocity = new Vector3(3f, -4f, 0f);
-        snow.SendMessage("OnTriggerEnter", collider);
+        body.transform.position = new Vector3(3f, -2f, 0f);
+        TestScene.Wait(1f);
         GameObject splash = GameObject.Find("SnowSplash(Clone)");
         Assert.Equal(3f, splash.transform.position.x, 4);
         Assert.Equal(snow.transform.position.y + 0.5f - 0.1f, splash.transform.position.y, 4);
