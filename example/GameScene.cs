@@ -122,7 +122,7 @@ public static class GameScene
 		playScene.boss.body.AddComponent<Rigidbody>();
 		playScene.boss.body.AddComponent<Collider>();
 
-		StageOfficeScript office = Child("StageOffice", playSceneGO).AddComponent<StageOfficeScript>();
+		StageOfficeScript office = EngineHost.MakePrefab(new GameObject("StageOffice")).AddComponent<StageOfficeScript>();
 		office.stageID = StageID.Office;
 		office.bottomWall = Wall(office.gameObject);
 		office.workers = new StageObjectLWFScript[8];
@@ -154,7 +154,7 @@ public static class GameScene
 		npc.lwfSprite = npcSprite;
 		npc.idleAnimation = StageObjectLWFSprite.Animations.Anim0;
 
-		StageRussiaScript russia = Child("StageRussia", playSceneGO).AddComponent<StageRussiaScript>();
+		StageRussiaScript russia = EngineHost.MakePrefab(new GameObject("StageRussia")).AddComponent<StageRussiaScript>();
 		russia.stageID = StageID.Russia;
 		russia.bottomWall = Wall(russia.gameObject);
 		russia.bearTetrisSound = Clip("BearTetris");
@@ -170,14 +170,16 @@ public static class GameScene
 		GameObject splash = EngineHost.MakePrefab(new GameObject("SnowSplash"));
 		splash.AddComponent<ParticleSystem>();
 		impactSnow.AddComponent<RussiaImpactSnow>().snowPSPrefab = splash;
-		russia.gameObject.SetActive(false);
 
-		StageScript secret = Child("StageSecret", playSceneGO).AddComponent<StageScript>();
+		StageScript secret = EngineHost.MakePrefab(new GameObject("StageSecret")).AddComponent<StageScript>();
 		secret.stageID = StageID.Secret;
 		secret.bottomWall = Wall(secret.gameObject);
-		secret.gameObject.SetActive(false);
 
 		playScene.stages = new StageScript[] { office, russia, secret };
+		// The scene holds an instance of the office prefab, under the prefab's name.
+		playScene.currentStage = Object.Instantiate(office) as StageScript;
+		playScene.currentStage.name = office.name;
+		playScene.currentStage.transform.parent = playSceneGO.transform;
 	}
 
 	/// <summary>A stage object playing its Anim0 loop; each animation is 15 frames long.</summary>

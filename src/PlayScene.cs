@@ -5,7 +5,11 @@ public class PlayScene : MonoBehaviour
 	public static PlayScene instance { get; private set; }
 
 	public BossScript boss;
+	/// <summary>
+	/// The stage prefabs.
+	/// </summary>
 	public StageScript[] stages;
+	public StageScript currentStage;
 	public WhiteLightController whiteLightController;
 
 	private void Awake()
@@ -24,13 +28,18 @@ public class PlayScene : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the chosen stage stays active.
+	/// The stage that is left is destroyed, and the chosen one is made from its prefab.
 	/// </summary>
 	public void SelectStage(StageID iStageID)
 	{
 		foreach(StageScript stage in stages)
 		{
-			stage.gameObject.SetActive(stage.stageID == iStageID);
+			if(stage.stageID == iStageID)
+			{
+				Destroy(currentStage.gameObject);
+				currentStage = Instantiate(stage) as StageScript;
+				currentStage.transform.parent = transform;
+			}
 		}
 	}
 }

@@ -56,7 +56,7 @@ public class BuildJobTests
     public void FastBodiesSplashSnowOnEnteringAndSlowOnesDoNot()
     {
         TestScene.Boot();
-        TestScene.Find<PlayScene>("PlayScene").stages[1].gameObject.SetActive(true);
+        PlayScene.instance.SelectStage(StageID.Russia);
         GameObject snow = GameObject.Find("ImpactSnow");
         GameObject body = new GameObject("Body");
         body.AddComponent<Collider>();

@@ -29,7 +29,7 @@ public class SceneTests
         TestScene.Boot();
         PlayScene.instance.SelectStage(StageID.Russia);
         TestScene.Wait(0.1f);
-        return TestScene.Find<StageRussiaScript>("StageRussia");
+        return (StageRussiaScript)PlayScene.instance.currentStage;
     }
 
     [Fact]
@@ -219,6 +219,42 @@ public class SceneTests
         Assert.True(GameModel.instance.isNewGame);
         Assert.Null(GameObject.Find("TapToStartButton(Clone)"));
         Assert.False(PlayScene.instance.GetBoss().body.rigidbody.isKinematic);
+    }
+
+    [Fact]
+    public void SelectingAStageReplacesTheOneLeftAndTheOfficeComesBackIdling()
+    {
+        TestScene.Boot();
+        GameObject.Find("TapToStartButton(Clone)").GetComponent<tk2dButton>().Press();
+        TestScene.Wait(7f);
+        StringWriter log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        var idle = new HashSet<Anim>();
+        try
+        {
+            TestScene.Key("a");
+            TestScene.Key("x");
+            PlayScene.instance.SelectStage(StageID.Russia);
+            TestScene.Wait(0.1f);
+            StageRussiaScript russia = (StageRussiaScript)PlayScene.instance.currentStage;
+            Assert.Contains(BossScript.bossDeathDelegate.GetInvocationList(), d => d.Target == russia);
+            TestScene.Key("x");
+            PlayScene.instance.SelectStage(StageID.Office);
+            for (int frame = 0; frame < 3600; frame++)
+            {
+                EngineHost.Step(1f / 60f);
+                for (int i = 1; i <= 8; i++) idle.Add(Obj("Worker" + i).currentAnimation);
+            }
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Error", log.ToString());
+        Assert.All(BossScript.bossDeathDelegate.GetInvocationList(), d => Assert.True((Object)d.Target));
+        Assert.True(idle.Overlaps(new[] { Anim.Anim4, Anim.Anim5, Anim.Anim6 }));
+        Assert.Null(GameObject.Find("TapToStartButton(Clone)"));
     }
 
     [Fact]

@@ -71,7 +71,7 @@ public class StartTests
 		Assert.Equal(33500f, player.coins);
 		Assert.Equal(30000f, player.diamonds);
 		TestScene.Key("a");
-		Assert.NotNull(GameObject.Find("StageSecret"));
+		Assert.NotNull(GameObject.Find("StageSecret(Clone)"));
 		Assert.Null(GameObject.Find("StageOffice"));
 		TestScene.Key("6");
 		Assert.Equal(2, gm.weaponModel.GetWeaponPartInfo(WeaponPartID.Water).count);
