@@ -189,22 +189,24 @@ namespace UnityEngine
 		/// </summary>
 		private static void SendTriggerMessages()
 		{
-			HashSet<KeyValuePair<Collider, Collider>> current = new HashSet<KeyValuePair<Collider, Collider>>();
-			foreach (Component trigger in components.ToArray())
+			List<Collider> colliders = new List<Collider>();
+			foreach (Component component in components)
 			{
-				Collider triggerCollider = trigger as Collider;
-				if (triggerCollider == null || !triggerCollider.isTrigger || !trigger.gameObject.activeInHierarchy)
+				if (component is Collider && component.gameObject.activeInHierarchy)
 				{
-					continue;
+					colliders.Add((Collider)component);
 				}
-				foreach (Component body in components.ToArray())
+			}
+			HashSet<KeyValuePair<Collider, Collider>> current = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Collider trigger in colliders.FindAll(c => c.isTrigger))
+			{
+				foreach (Collider body in colliders)
 				{
-					Collider bodyCollider = body as Collider;
-					if (bodyCollider != null && bodyCollider != triggerCollider && body.gameObject.activeInHierarchy && bodyCollider.rigidbody != null && Meet(triggerCollider.bounds, bodyCollider.bounds))
+					if (body != trigger && body.rigidbody != null && Meet(trigger.bounds, body.bounds))
 					{
-						KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(triggerCollider, bodyCollider);
+						KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(trigger, body);
 						current.Add(pair);
-						trigger.gameObject.SendMessage(overlaps.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter", bodyCollider);
+						trigger.gameObject.SendMessage(overlaps.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter", body);
 					}
 				}
 			}
