@@ -115,12 +115,9 @@ public class SaveServiceTests
 		Frame();
 		Assert.Equal(new[] { true }, states);
 
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		GameServer.replyDelaySeconds = 1.05;
+		string log = TestScene.Logged(() =>
 		{
-			GameServer.replyDelaySeconds = 1.05;
 			gm.SetIsConnectedToGHServer(false);
 			gm.SyncServerTimeOffset();
 			for (int i = 0; i < 500 && !gm.isConnectedToGHServer; i++)
@@ -128,15 +125,11 @@ public class SaveServiceTests
 				Frame();
 				Thread.Sleep(20);
 			}
-		}
-		finally
-		{
-			Console.SetOut(console);
-			GameServer.replyDelaySeconds = 0;
-		}
+		});
+		GameServer.replyDelaySeconds = 0;
 		Assert.True(gm.isConnectedToGHServer);
-		Assert.Equal(4, Regex.Matches(log.ToString(), "GetServerTimeOffsetSuccessfulHanlder").Count);
-		Assert.Equal(3, Regex.Matches(log.ToString(), "delay is too long").Count);
+		Assert.Equal(4, Regex.Matches(log, "GetServerTimeOffsetSuccessfulHanlder").Count);
+		Assert.Equal(3, Regex.Matches(log, "delay is too long").Count);
 
 		states.Clear();
 		EngineHost.SetReachability(NetworkReachability.NotReachable);

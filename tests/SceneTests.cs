@@ -227,18 +227,15 @@ public class SceneTests
         TestScene.Boot();
         GameObject.Find("TapToStartButton(Clone)").GetComponent<tk2dButton>().Press();
         TestScene.Wait(7f);
-        StringWriter log = new StringWriter();
-        TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
         var idle = new HashSet<Anim>();
-        try
+        string log = TestScene.Logged(() =>
         {
             TestScene.Key("a");
             TestScene.Key("x");
             PlayScene.instance.SelectStage(StageID.Russia);
             TestScene.Wait(0.1f);
             StageRussiaScript russia = (StageRussiaScript)PlayScene.instance.currentStage;
-            Assert.Contains(BossScript.bossDeathDelegate.GetInvocationList(), d => d.Target == russia);
+            Assert.Contains(BossScript.bossDeathDelegate.GetInvocationList(), d => d.Target == (object)russia);
             TestScene.Key("x");
             PlayScene.instance.SelectStage(StageID.Office);
             for (int frame = 0; frame < 3600; frame++)
@@ -246,12 +243,8 @@ public class SceneTests
                 EngineHost.Step(1f / 60f);
                 for (int i = 1; i <= 8; i++) idle.Add(Obj("Worker" + i).currentAnimation);
             }
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        Assert.DoesNotContain("Error", log.ToString());
+        });
+        Assert.DoesNotContain("Error", log);
         Assert.All(BossScript.bossDeathDelegate.GetInvocationList(), d => Assert.True((Object)d.Target));
         Assert.True(idle.Overlaps(new[] { Anim.Anim4, Anim.Anim5, Anim.Anim6 }));
         Assert.Null(GameObject.Find("TapToStartButton(Clone)"));

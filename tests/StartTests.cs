@@ -84,14 +84,9 @@ public class StartTests
 		Assert.Equal(1, gm.objectiveModel.objectiveA);
 		Assert.Equal(33600f, player.coins);
 
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		TestScene.Key("k");
-		TestScene.Key("8");
-		Console.SetOut(console);
-		Assert.Contains("Multiplier: 100%, or 1 ( level 1 upgraded 0)", output.ToString());
-		Assert.Contains("Error: 0", output.ToString());
+		string output = TestScene.Logged(() => { TestScene.Key("k"); TestScene.Key("8"); });
+		Assert.Contains("Multiplier: 100%, or 1 ( level 1 upgraded 0)", output);
+		Assert.Contains("Error: 0", output);
 
 		TestScene.Boot(false, false);
 		TestScene.Key("0");

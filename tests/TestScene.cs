@@ -53,6 +53,23 @@ public static class TestScene
 		EngineHost.Step(1f / 60f);
 	}
 
+	/// <summary>Runs the action and returns what it logged.</summary>
+	public static string Logged(Action iAction)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			iAction();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
 	public static T Find<T>(string iName) where T : Component
 	{
 		return GameObject.Find(iName).GetComponent<T>();
