@@ -39,9 +39,13 @@ public class BankMenuItemScript : MonoBehaviour
 
         clickArea.AddInputDelegate(BankMenuItemHandler);
         bankMenuItemClickedDelegate += iBankMenuItemClickedDelegate;
-        // A static event, so each tile stays referenced by IAPModel for as long as it remains
-        // subscribed.
+        // A static event, so each tile stays referenced by IAPModel until OnDestroy removes it.
         IAPModel.iAPLoadedDelegate += IAPLoadedHandler;
+    }
+
+    private void OnDestroy()
+    {
+        IAPModel.iAPLoadedDelegate -= IAPLoadedHandler;
     }
     
     /// <summary>

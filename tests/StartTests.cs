@@ -174,6 +174,10 @@ public class StartTests
 		tile.RemoveBonusAmount();
 		Assert.Equal(new Vector3(0.0628f, 0.031f, -0.05f), tile.itemReward.transform.localPosition);
 		Assert.Equal(0.11f, tile.itemReward.characterSize);
+
+		UnityEngine.Object.Destroy(tile.gameObject);
+		TestScene.Wait(0.1f);
+		Assert.All(IAPModel.iAPLoadedDelegate.GetInvocationList(), d => Assert.True((UnityEngine.Object)d.Target));
 	}
 
 	private static FundingPanelScript Panel(bool iIsDiamond, float iNeed)
