@@ -537,7 +537,7 @@ public class GameModel : MonoBehaviour
             lastTimeElapsedUpdateTime = GetCurrentUTCDateTime();
         }
         
-        return playerModel.playerInfo.totalGameTime;
+        return playerModel.playerInfo != null ? playerModel.playerInfo.totalGameTime : TimeSpan.Zero;
     }
     private void BossDeathHandler(bool iIsDramaticKill, WeaponID iWeaponID, BodyPart iBodyPart, bool iHadCrown)
     {
