@@ -152,7 +152,7 @@ public class StageObjectLWFScript : MonoBehaviour
 	/// <summary>
 	/// Removes a handler that RegisterAnimationCompleteDelegate added.
 	/// </summary>
-	public virtual void UnregisterWeaponActiveDelegate(StageObjectLWFSprite.LWFAnimationCompleteDelegate handler)
+	public virtual void UnregisterAnimationCompleteDelegate(StageObjectLWFSprite.LWFAnimationCompleteDelegate handler)
 	{
 		if(lwfSprite != null)
 		{
