@@ -772,7 +772,7 @@ public class GameModel : MonoBehaviour
     {
         serverTimeRequestTime = DateTime.UtcNow;
         serverTimeRequestCount++;
-        WebModel.instance.GetServerTime(SyncServerTimeOffsetSuccessfulHanlder, SyncServerTimeOffsetFailedHanlder);
+        WebModel.instance.GetServerTime(SyncServerTimeOffsetSuccessfulHandler, SyncServerTimeOffsetFailedHandler);
     }
 
     /// <summary>
@@ -793,7 +793,7 @@ public class GameModel : MonoBehaviour
             gHConnectionStateChangedDelegate(iIsConnected);
         }
     }
-    private void SyncServerTimeOffsetSuccessfulHanlder(Dictionary<string, object> iResult, object iSenderID)
+    private void SyncServerTimeOffsetSuccessfulHandler(Dictionary<string, object> iResult, object iSenderID)
     {
         if(isTestMode)
         {
@@ -837,7 +837,7 @@ public class GameModel : MonoBehaviour
             SetIsConnectedToGHServer(true);
         }
     }
-    private void SyncServerTimeOffsetFailedHanlder(string iErrorCode, string iErrorMessage, Dictionary<string, object> iResult, object iSenderID)
+    private void SyncServerTimeOffsetFailedHandler(string iErrorCode, string iErrorMessage, Dictionary<string, object> iResult, object iSenderID)
     {
         if(isTestMode)
         {
