@@ -21,7 +21,7 @@ public class EveryplayManager : MonoBehaviour
 		// that depends on it stays off for them.
 		if(!GameModel.IsLowEndDevice())
 		{		
-			GameObject g = Instantiate(Resources.Load ("Everyplay/Everyplay") as GameObject) as GameObject;
+			GameObject g = Instantiate(Resources.Load ("Everyplay/Everyplay")) as GameObject;
 			g.transform.parent = this.gameObject.transform;
 			everyplaySpawned = true;
 			

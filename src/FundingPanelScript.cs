@@ -70,15 +70,14 @@ public class FundingPanelScript : MonoBehaviour {
 		// Start with the promo panel parked off-screen; AddIAPPromoPanel slides it in to
 		// IAP_PROMO_IN_POS.
 		this.iAPPromoPanel.transform.localPosition = this.IAP_PROMO_OUT_POS;
-		// Paired with the removal in OnDestroy. Remove matches on the same target and method, so a
-		// new delegate instance unsubscribes this panel.
-		GameModel.changedLanguageDelegate = (GameModel.ChangedLanguageDelegate)Delegate.Combine(GameModel.changedLanguageDelegate, new GameModel.ChangedLanguageDelegate(this.UpdateLanguage));
+		// Paired with the removal in OnDestroy.
+		GameModel.changedLanguageDelegate += this.UpdateLanguage;
 		base.StartCoroutine(this.LoadPanel());
 	}
 
 	private void OnDestroy()
 	{
-		GameModel.changedLanguageDelegate = (GameModel.ChangedLanguageDelegate)Delegate.Remove(GameModel.changedLanguageDelegate, new GameModel.ChangedLanguageDelegate(this.UpdateLanguage));
+		GameModel.changedLanguageDelegate -= this.UpdateLanguage;
 	}
 
 	protected IEnumerator LoadPanel()
@@ -139,7 +138,7 @@ public class FundingPanelScript : MonoBehaviour {
 		// needed, that pack is chosen; at a need of exactly 200 it is skipped.
 		for (int i = (int)firstItem; i <= (int)lastItem; i++)
 		{
-			if (iAmountNeeded < (float)IAPModel.GetIAPAmount((IAPItem)i))
+			if (iAmountNeeded < IAPModel.GetIAPAmount((IAPItem)i))
 			{
 				this.cheapPackage = (IAPItem)i;
 				break;
@@ -410,7 +409,7 @@ public class FundingPanelScript : MonoBehaviour {
 				{
 					// The bonus is only the extra amount. A 1000 pack with a 1.5 multiplier shows
 					// "+500". The product is a float, so fractional results print with decimals.
-					bonusText.Text = "+" + (float)IAPModel.GetIAPAmount(item) * (IAPModel.instance.GetIAPPromotionMultiplier() - 1f);
+					bonusText.Text = "+" + IAPModel.GetIAPAmount(item) * (IAPModel.instance.GetIAPPromotionMultiplier() - 1f);
 					// Parented to the reward text so the bonus moves with it. BONUS_REWARD_POS is
 					// relative to that text.
 					bonusText.transform.parent = rewardObject.transform;

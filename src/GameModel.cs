@@ -280,7 +280,7 @@ public class GameModel : MonoBehaviour
         if(loadingModelGO == null)
         {
             float HUDy = HUD.instance.transform.position.y;
-            UnityEngine.Object loadingModelOBJ = Resources.Load("HUD/LoadingModel") as GameObject;
+            UnityEngine.Object loadingModelOBJ = Resources.Load("HUD/LoadingModel");
             Transform loadingModelTransform = (Instantiate(loadingModelOBJ, Vector3.zero, Quaternion.identity) as GameObject).transform;
             loadingModelTransform.position = new Vector3(0, HUDy, -45f);
         }
