@@ -30,7 +30,6 @@ public class BankMenuItemScript : MonoBehaviour
     public void InitScript(BankItemID iBankItemID, 
             BankMenuItemClickedDelegate iBankMenuItemClickedDelegate)
 	{
-        GameModel gameModel = GameModel.instance;
         bankItemID = iBankItemID;
         bool useServerPrice = false;
         // Local default prices are shown until the store reports it has loaded, and then

@@ -216,10 +216,6 @@ public class GameModel : MonoBehaviour
         if(isAfterUpdate)
         {
             print("GH: Player just updated:" + saveFile.lastSavedVersion + " -> " + GameModel.appVersion);
-
-            float vnum = 0.0f;
-            float.TryParse(saveFile.lastSavedVersion, out vnum);
-            vnum += 0.000001f;
         }
 
         // The static options are restored before any model initializes, so the models see the
@@ -726,13 +722,11 @@ public class GameModel : MonoBehaviour
         {
             // A 4:3 screen (aspect 1.3333) or narrower counts as iPad-like. Before HUD exists, the
             // device type is not checked.
-            bool isIPad = Camera.allCameras[0].aspect <= 1.3333334f && GameModel.deviceType == DeviceType.iOS;
-            return (isIPad);
+            return Camera.allCameras[0].aspect <= 1.3333334f && GameModel.deviceType == DeviceType.iOS;
         }
         else
         {
-            bool isIPad = GameObject.Find("0HUDCamera").GetComponent<Camera>().aspect <= 1.3333334f;
-            return isIPad;
+            return GameObject.Find("0HUDCamera").GetComponent<Camera>().aspect <= 1.3333334f;
         }
     }
     public static bool IsAndroid()
@@ -747,8 +741,7 @@ public class GameModel : MonoBehaviour
      /// </summary>
      public DateTime GetCurrentUTCDateTime()
     {
-        DateTime dt = DateTime.UtcNow + playerModel.playerInfo.deviceTimeOffset;
-        return dt;
+        return DateTime.UtcNow + playerModel.playerInfo.deviceTimeOffset;
     }
     /// <summary>
     /// initialTimeOffset is in hours. For example, an offset of -5 turns 15:00 UTC into 10:00.
@@ -859,9 +852,7 @@ public class GameModel : MonoBehaviour
 
     public static bool IsLowEndDevice()
     {
-        bool isLowEndDevice = false;
-
-        return isLowEndDevice;
+        return false;
     }
 
     private bool willUnloadUnusedAssetSoon = false;

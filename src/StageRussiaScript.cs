@@ -235,7 +235,6 @@ public class StageRussiaScript : StageScript
 		Vector3 startPos = SMALL_BEAR_LEFT_POS;
 		Vector3 endPos = SMALL_BEAR_RIGHT_POS;
 		Vector3 SCALE = SMALL_BEAR_SCALE;
-		SCALE = new Vector3(SMALL_BEAR_SCALE.x, SMALL_BEAR_SCALE.y, SMALL_BEAR_SCALE.z);
 		if(!isSmallBearLeft)
 		{
 			
